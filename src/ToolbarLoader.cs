@@ -7,5 +7,5 @@ namespace Aras.Client.Controls
     public delegate void OnChangeToolbarHandler(IBaseComIncoming el);
     public delegate void OnClickEventHandler(IBaseComIncoming el);
     public delegate void OnDropDownItemClick(string text);
-    internal delegate void OnLoadEventHandler();
+    public delegate void OnLoadEventHandler();
 }
