@@ -35,6 +35,15 @@ public class ToolbarTests
         return toolbar;
     }
 
+    /// <summary>
+    /// A combo's or text box's label is the item just before it.
+    /// </summary>
+    static ToolStripItem LabelOf(ToolStripItem item)
+    {
+        ToolStripItemCollection items = item.Owner.Items;
+        return items[items.IndexOf(item) - 1];
+    }
+
     [Fact]
     public void HostLoadsShowsAndHearsAClick()
     {
@@ -112,6 +121,116 @@ public class ToolbarTests
 
             Assert.Equal(new[] { "click save", "click more", "change b2", "item open", "item bold", "item recent" }, heard);
             Assert.False(((TDropDownButtonMenuElement)more.DropDownItems["bold"]).GetCheck());
+        }
+    }
+
+    [Fact]
+    public void SingleCheckLeavesOnlyTheClickedItemChecked()
+    {
+        using (Form form = new Form())
+        {
+            Toolbar toolbar = Host(form,
+                "<toolbar id='t'><drop_down_button id='view' singlecheck='true'>" +
+                "<checkitem id='list' checked='true'>List</checkitem><checkitem id='grid'>Grid</checkitem></drop_down_button></toolbar>", "t");
+            TDropDownButton view = (TDropDownButton)toolbar.GetItem("view");
+            view.DropDownItems["grid"].PerformClick();
+            view.DropDownItems["grid"].PerformClick();
+
+            Assert.False(((TDropDownButtonMenuElement)view.DropDownItems["list"]).GetCheck());
+            Assert.True(((TDropDownButtonMenuElement)view.DropDownItems["grid"]).GetCheck());
+        }
+    }
+
+    [Fact]
+    public void ImagesResolveAgainstTheBaseAndLabelsSwitch()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(folder);
+        try
+        {
+            using (Bitmap bitmap = new Bitmap(16, 16))
+            {
+                bitmap.Save(Path.Combine(folder, "icon.png"), ImageFormat.Png);
+            }
+            using (Form form = new Form())
+            {
+                Toolbar toolbar = Host(form,
+                    "<toolbar id='t'><button id='pic' image='icon.png'>Picture</button><button id='lost' image='none.png'>Lost</button>" +
+                    "<drop_down_button id='menu' image='icon.png'><menu id='m' image='icon.png'>M</menu><menu id='plain'>P</menu></drop_down_button></toolbar>", "t",
+                    t => t.SetImageBase(folder));
+                TButton pic = (TButton)toolbar.GetItem("pic");
+                TButton lost = (TButton)toolbar.GetItem("lost");
+                TDropDownButton menu = (TDropDownButton)toolbar.GetItem("menu");
+
+                Assert.Equal(16, pic.Image.Width);
+                Assert.NotNull(menu.Image);
+                Assert.NotNull(menu.DropDownItems["m"].Image);
+                Assert.Null(menu.DropDownItems["plain"].Image);
+                Assert.Null(lost.Image);
+                Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, lost.DisplayStyle);
+                Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, pic.DisplayStyle);
+
+                toolbar.ShowLabels(false);
+                Assert.Equal(ToolStripItemDisplayStyle.Image, pic.DisplayStyle);
+                Assert.Equal(toolbar.ButtonsSize, pic.Size);
+                Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, lost.DisplayStyle);
+
+                toolbar.ShowLabels(true);
+                Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, pic.DisplayStyle);
+                Assert.True(pic.Width > toolbar.ButtonsSize.Width);
+                Assert.Equal(toolbar.ButtonsSize.Height, pic.Height);
+            }
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void ComboKeepsValuesBesideItsEntries()
+    {
+        using (Form form = new Form())
+        {
+            Toolbar toolbar = Host(form, Main.Replace("<choice id='kind'", "<choice id='kind' width='150'") +
+                "", "main");
+            toolbar.LoadToolbarFromStr("<toolbar id='w'><choice id='auto'><choiceitem>A rather long entry</choiceitem></choice></toolbar>");
+            TComboBox kind = (TComboBox)toolbar.GetItem("kind");
+            ITComboBoxComIncoming combo = kind;
+
+            Assert.Equal(150, kind.Width);
+            toolbar.ShowToolbar("w");
+            Assert.True(((ToolStripItem)toolbar.GetItem("auto")).Width > SystemInformation.VerticalScrollBarThumbHeight);
+
+            Assert.Equal("a1", combo.GetSelectedItem());
+            combo.SetSelected("Gamma");
+            Assert.Equal("Gamma", combo.GetSelectedItem());
+            combo.SetSelected("b2");
+            Assert.Equal(1, combo.GetSelectedIndex());
+            combo.SetSelected("unknown");
+            Assert.Equal(1, combo.GetSelectedIndex());
+
+            combo.AddSeparator();
+            combo.Add("d4", "Delta");
+            combo.Add("e5");
+            Assert.Equal(5, combo.GetItemCount());
+            Assert.Equal("e5", combo.GetItem(4));
+            combo.SetSelected("Delta");
+            Assert.Equal("d4", combo.GetSelectedItem());
+
+            combo.Remove("Alpha");
+            Assert.Equal("Beta", combo.GetItem(0));
+            Assert.Equal("b2", combo.GetSelectedItem());
+            combo.RemoveAll();
+            Assert.Equal(0, combo.GetItemCount());
+            combo.Add("only");
+            combo.Remove("only");
+            Assert.False(kind.Visible);
+
+            combo.Disable();
+            Assert.False(LabelOf(kind).Enabled);
+            combo.Enable();
+            Assert.True(LabelOf(kind).Enabled);
         }
     }
 }

@@ -45,8 +45,9 @@ namespace Aras.Client.Controls.ImageLoader
       else
       {
         // Labels shown: the button is autosized once first, so Width holds the width its text and
-        // image need.
+        // image need; the style is set first, as the width is measured in the current style.
         this.tButton.Image = img;
+        this.tButton.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
         this.tButton.AutoSize = true;                
         if (!tButton.IsOnOverflow)
         {
@@ -65,7 +66,6 @@ namespace Aras.Client.Controls.ImageLoader
           // Items on the overflow menu keep AutoSize and scale their image to fit the menu row.
           this.tButton.ImageScaling = ToolStripItemImageScaling.SizeToFit;
         }
-        this.tButton.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
       }
       
       this.tButton.toolbar.ResumeLayout();
