@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Aras.Client.Controls;
 using Xunit;
@@ -33,15 +32,6 @@ public class ToolbarTests
         toolbar.ShowToolbar(id);
         Application.DoEvents();
         return toolbar;
-    }
-
-    /// <summary>
-    /// A combo's or text box's label is the item just before it.
-    /// </summary>
-    static ToolStripItem LabelOf(ToolStripItem item)
-    {
-        ToolStripItemCollection items = item.Owner.Items;
-        return items[items.IndexOf(item) - 1];
     }
 
     [Fact]
@@ -83,7 +73,7 @@ public class ToolbarTests
 
                 toolbar.ShowToolbar("other");
                 Assert.Equal("other", toolbar.GetActiveToolbar().GetId());
-                Assert.Equal(1, toolbar.Controls.Count);
+                Assert.Single(toolbar.Controls);
                 Assert.Equal("x", toolbar.GetButtons(","));
 
                 toolbar.Hide();
@@ -228,9 +218,177 @@ public class ToolbarTests
             Assert.False(kind.Visible);
 
             combo.Disable();
-            Assert.False(LabelOf(kind).Enabled);
+            Assert.False(kind.controlLabel.Enabled);
             combo.Enable();
-            Assert.True(LabelOf(kind).Enabled);
+            Assert.True(kind.controlLabel.Enabled);
+        }
+    }
+
+    [Fact]
+    public void TextBoxReadsItsAttributesAndGreysItsLabel()
+    {
+        using (Form form = new Form())
+        {
+            // With the host's layout suspended the strip keeps the sizes its items set: Mono's
+            // layout would size a text box to its text.
+            Toolbar toolbar = Host(form, Main, "main", t => t.SuspendLayout());
+            TTextBox box = (TTextBox)toolbar.GetItem("name");
+            ITextBoxComIncoming text = box;
+
+            Assert.Equal(new Size(11 * 8, toolbar.ButtonsSize.Height - 3), box.Size);
+            Assert.Equal("hello", text.GetText());
+            text.SetText("world");
+            Assert.Equal("world", box.Text);
+
+            text.Disable();
+            Assert.False(box.Enabled);
+            Assert.False(box.controlLabel.Enabled);
+            text.Enable();
+            text.SetEnabled(false);
+            Assert.True(box.controlLabel.Enabled);
+        }
+    }
+
+    [Fact]
+    public void AnswersForItemsOfTheActiveToolbar()
+    {
+        using (Form form = new Form())
+        {
+            Toolbar toolbar = Host(form, Main, "main");
+            ITToolbarComIncoming active = toolbar.GetActiveToolbar();
+            TTextBox name = (TTextBox)toolbar.GetItem("name");
+
+            toolbar.HideItem("name");
+            Assert.False(toolbar.IsButtonVisible("name"));
+            Assert.False(name.controlLabel.Available);
+            toolbar.ShowItem("name");
+            Assert.True(toolbar.IsButtonVisible("name"));
+            Assert.True(name.controlLabel.Available);
+
+            Assert.Equal((name.Width + name.controlLabel.Width) + "," + name.Height, active.GetItemSize("name"));
+            ToolStripItem separator = ((ToolStrip)active).Items[1];
+            Assert.Equal(separator.Width + "," + separator.Height, active.GetItemSize(""));
+            Assert.Equal("", active.GetItemSize("unknown"));
+
+            ToolStripItem save = (ToolStripItem)toolbar.GetItem("save");
+            Assert.Equal((save.Bounds.Left + save.Width / 2) + "," + (save.Bounds.Top + save.Height / 2), toolbar.GetButtonXY("save"));
+            Assert.Equal("Save", toolbar.GetButtonLabelById("save"));
+            Assert.Equal("", toolbar.GetButtonId("Nothing"));
+            Assert.Equal("", toolbar.GetButtonXY("unknown"));
+
+            Assert.True(toolbar.IsButtonEnabled("save"));
+            toolbar.Disable();
+            Assert.False(toolbar.IsButtonEnabled("save"));
+            toolbar.Enable();
+            Assert.True(toolbar.IsButtonEnabled("save"));
+        }
+    }
+
+    [Fact]
+    public void AFailedCallIsReportedAndRethrown()
+    {
+        using (Form form = new Form())
+        using (StringWriter error = new StringWriter())
+        {
+            Toolbar toolbar = Host(form, Main, "main");
+            TextWriter stderr = Console.Error;
+            Console.SetError(error);
+            try
+            {
+                Assert.Throws<ArgumentNullException>(() => toolbar.GetButtons(null));
+            }
+            finally
+            {
+                Console.SetError(stderr);
+            }
+            Assert.Contains("ArgumentNullException", error.ToString());
+        }
+    }
+
+    [Fact]
+    public void DropDownButtonAndMenuElementsAreDrivenByScript()
+    {
+        using (Form form = new Form())
+        {
+            Toolbar toolbar = Host(form,
+                "<toolbar id='t'><drop_down_button id='off' disabled='true'>Off</drop_down_button><drop_down_button id='dd'>Menu</drop_down_button></toolbar>", "t");
+            Assert.False(toolbar.IsButtonEnabled("off"));
+            ITDropDownButtonComIncoming dd = (ITDropDownButtonComIncoming)toolbar.GetItem("dd");
+
+            ITDropDownButtonMenuElementComIncoming file = dd.Add("file", "");
+            ITDropDownButtonMenuElementComIncoming wrap = dd.AddCheckItem("wrap", "Wrap", true, false);
+            Assert.Equal(2, dd.GetItemCount());
+            Assert.Equal("file", ((ToolStripItem)file).Text);
+            Assert.True(wrap.GetCheck());
+            Assert.False(((ToolStripItem)wrap).Enabled);
+
+            file.Add("new", "New");
+            Assert.Equal(1, file.GetItemCount());
+            file.RemoveAll();
+            Assert.Equal(0, file.GetItemCount());
+            file.Disable();
+            Assert.False(((ToolStripItem)file).Enabled);
+
+            dd.DisplayDropDownArrow(false);
+            Assert.False(((TDropDownButton)dd).ShowDropDownArrow);
+            Rectangle bounds = ((ToolStripItem)dd).Bounds;
+            Assert.Equal(bounds.Left + "|" + bounds.Top + "|" + bounds.Width + "|" + bounds.Height, dd.GetBounds());
+            Assert.Equal(4, file.GetBounds().Split('|').Length);
+            dd.Disable();
+            Assert.False(toolbar.IsButtonEnabled("dd"));
+            dd.RemoveAll();
+            Assert.Equal(0, dd.GetItemCount());
+        }
+    }
+
+    [Fact]
+    public void LookSetBeforeLoadingReachesTheItems()
+    {
+        using (Font font = new Font(FontFamily.GenericSansSerif, 12))
+        using (Form form = new Form())
+        {
+            Toolbar toolbar = Host(form, Main, "main", t =>
+            {
+                t.TopBorder = 2;
+                t.BottomBorder = 3;
+                t.ButtonsSize = new Size(30, 30);
+                t.ToolbarFont = font;
+                t.SuspendLayout();
+            });
+            ToolStrip strip = (ToolStrip)toolbar.GetActiveToolbar();
+
+            Assert.Equal(new Padding(0, 2, 0, 3), strip.Items[1].Margin);
+            Assert.Equal(27, ((ToolStripItem)toolbar.GetItem("name")).Height);
+            Assert.Same(font, strip.Font);
+
+            toolbar.ResumeLayout();
+
+            using (Bitmap bitmap = new Bitmap(strip.Width, strip.Height))
+            {
+                strip.DrawToBitmap(bitmap, new Rectangle(Point.Empty, strip.Size));
+                Assert.Equal(SystemColors.ControlLightLight.ToArgb(), bitmap.GetPixel(strip.Width - 3, 0).ToArgb());
+            }
+        }
+    }
+
+    [Fact]
+    public void ClickThroughTurnsActivateAndEatIntoActivate()
+    {
+        // Mono sends no WM_MOUSEACTIVATE, so the message TToolbar.WndProc passes on is built here.
+        try
+        {
+            foreach (bool on in new[] { true, false })
+            {
+                Toolbar.ClickThrough = on;
+                Message m = Message.Create(IntPtr.Zero, 0x21, IntPtr.Zero, IntPtr.Zero);
+                m.Result = (IntPtr)2;
+                ClickThroughSupport.OnMouseActivateNotification(Toolbar.ClickThrough, ref m);
+                Assert.Equal(on ? 1 : 2, (int)m.Result);
+            }
+        }
+        finally
+        {
+            Toolbar.ClickThrough = false;
         }
     }
 }
