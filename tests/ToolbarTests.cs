@@ -353,6 +353,7 @@ public class ToolbarTests
                 t.BottomBorder = 3;
                 t.ButtonsSize = new Size(30, 30);
                 t.ToolbarFont = font;
+                // Suspended for the sizes, as in the text box test; resumed for the borders.
                 t.SuspendLayout();
             });
             ToolStrip strip = (ToolStrip)toolbar.GetActiveToolbar();
