@@ -359,11 +359,14 @@ namespace Aras.Client.Controls
 				try
 				{
 					// Items.Remove drops the first matching label, which is the same index IndexOf
-					// returns, so values loses the matching entry.
+					// returns, so values loses the matching entry. Separators below it move up one.
 					int index = Items.IndexOf(name);
 					if(index!=-1) {
 						Items.Remove(name);
 						values.RemoveAt(index);
+						for (int i = 0; i < _separators.Count; ++i)
+							if ((int) _separators[i] > index)
+								_separators[i] = (int) _separators[i] - 1;
 					}
 				}
 				catch(ArgumentOutOfRangeException aore)
