@@ -266,7 +266,7 @@ namespace Aras.Client.Controls
       base.OnPaint(e);
       Rectangle bounds = e.ClipRectangle;
       // Borders are drawn only when the repainted area starts at the top. The bottom line is drawn
-      // at the clip height, so it lands on the real bottom edge only for full-height repaints.
+      // on the clip's last row, so it lands on the real bottom edge only for full-height repaints.
       if (toolbar.TopBorder != 0 && bounds.Top == 0)
       {
         using (Pen pen = new Pen(SystemColors.ControlLightLight))
@@ -278,7 +278,7 @@ namespace Aras.Client.Controls
       {
         using (Pen pen = new Pen(SystemColors.ControlLightLight))
         {
-          e.Graphics.DrawLine(pen, bounds.Left, bounds.Height, bounds.Right, bounds.Height);
+          e.Graphics.DrawLine(pen, bounds.Left, bounds.Height - 1, bounds.Right, bounds.Height - 1);
         }
       }
     }
