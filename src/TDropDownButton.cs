@@ -45,8 +45,7 @@ namespace Aras.Client.Controls
             this.ToolTipText = attrNode.Value;
             break;
           case "image":
-            DropDownButtonImageLoader idLoader = new DropDownButtonImageLoader(attrNode.Value, this);
-            idLoader.LoadImages();            
+            new DropDownButtonImageLoader(attrNode.Value, this).LoadImages();
             break;
           case "statusmsg":
             // statusmsg is used as the text only when no text is set yet, so it depends on
@@ -170,7 +169,7 @@ namespace Aras.Client.Controls
                 else
                 {
                     // in case of singleCheck property set - parent toolbar item will controll state of checked items.
-                    newMenuItm.Click += (newMenuItm_Click);
+                    newMenuItm.Click += newMenuItm_Click;
                 }
 
                 if (!(image is Missing))

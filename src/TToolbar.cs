@@ -271,7 +271,7 @@ namespace Aras.Client.Controls
       {
         using (Pen pen = new Pen(SystemColors.ControlLightLight))
         {
-          e.Graphics.DrawLine((pen), bounds.Left, 0, bounds.Right, 0);
+          e.Graphics.DrawLine(pen, bounds.Left, 0, bounds.Right, 0);
         }
       }
       if (toolbar.BottomBorder != 0 && bounds.Top == 0)
