@@ -73,24 +73,24 @@ namespace Aras.Client.Controls
       bool IsChecked;
       bool IsEnabled;
 
-      foreach (XmlElement mode in buttonDef.SelectNodes("*"))
+      foreach (XmlElement itemDef in buttonDef.SelectNodes("*"))
       {
-        type = mode.LocalName;
+        type = itemDef.LocalName;
         label = "";
-        cmdId = mode.GetAttribute("id");
-        imgFile = mode.GetAttribute("image");
+        cmdId = itemDef.GetAttribute("id");
+        imgFile = itemDef.GetAttribute("image");
 
         // checked is case-insensitive. An item stays enabled unless enabled is exactly "false".
-        IsChecked = mode.GetAttribute("checked").ToLowerInvariant() == "true";
-        IsEnabled = mode.GetAttribute("enabled") != "false";
+        IsChecked = itemDef.GetAttribute("checked").ToLowerInvariant() == "true";
+        IsEnabled = itemDef.GetAttribute("enabled") != "false";
 
-        if (mode.HasAttribute("text"))
+        if (itemDef.HasAttribute("text"))
         {
-          label = mode.GetAttribute("text");
+          label = itemDef.GetAttribute("text");
         }
         else
         {
-          label = mode.InnerText;
+          label = itemDef.InnerText;
         }
 
         if (type == "menu")
